@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static float stepSeconds = 0.02f;
 		public static readonly List<Exception> exceptions = new List<Exception> ();
 		internal static readonly List<GameObject> objects = new List<GameObject> ();
+		public static IEnumerable<GameObject> All => objects;
 		internal static readonly List<BoxCollider> colliders = new List<BoxCollider> ();
 		internal static readonly List<Object> destroyQueue = new List<Object> ();
 		internal static readonly List<Invoke> invokes = new List<Invoke> ();

@@ -80,6 +80,8 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : class => components.OfType<T> ().FirstOrDefault ();
 
+		public T[] GetComponents<T> () where T : class => components.OfType<T> ().ToArray ();
+
 		public T GetComponentInChildren<T> () where T : class => GetComponentsInChildren<T> ().FirstOrDefault ();
 
 		/// <summary>This object first, then its children depth first.</summary>
