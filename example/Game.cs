@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -88,6 +89,10 @@ public static class Game
 		foreach (var component in obj.GetComponents<Component> ().Where (c => !(c is Transform))) {
 			foreach (var field in component.GetType ().GetFields ().Where (f => !f.IsStatic))
 				lines.Add ("  " + component.GetType ().Name + "." + field.Name + " = " + Format (field.GetValue (component)));
+			if (component.GetType ().Assembly == typeof(Engine).Assembly) {
+				foreach (var property in component.GetType ().GetProperties (BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+					lines.Add ("  " + component.GetType ().Name + "." + property.Name + " = " + Format (property.GetValue (component)));
+			}
 		}
 		return string.Join (Environment.NewLine, lines);
 	}

@@ -66,7 +66,7 @@ public static class Scenes
 		return obj;
 	}
 
-	static GameObject[] Dots (GameObject parent) => Enumerable.Range (0, 3).Select (i => Art ("dot" + i, parent, i * 100 - 100, -300)).ToArray ();
+	static GameObject[] Dots (string name, GameObject parent) => Enumerable.Range (0, 3).Select (i => Art (name + i, parent, i * 100 - 100, -300)).ToArray ();
 
 	/// <summary>A guest on layer 8 tagged partyr, with its Animator child (which plays its sounds) and bubble.</summary>
 	static Partyr Guest (string name, GameObject parent, float x, float y, int number)
@@ -100,7 +100,7 @@ public static class Scenes
 		var curtain = Obj ("splashCurtain", root, 0, 0, -10);
 		var load = curtain.AddComponent<vorhangLoad> ();
 		load.splash = true;
-		load.dots = Dots (curtain);
+		load.dots = Dots ("splashDot", curtain);
 		root.SetActive (true);
 	}
 
@@ -131,7 +131,7 @@ public static class Scenes
 		camera.slide1 = new AudioClip ("slide1");
 		camera.slide2 = new AudioClip ("slide2");
 		camera.vorhang = Obj ("vorhang", cam, 0, -500, 100);
-		camera.vorhang.AddComponent<vorhangLoad> ().dots = Dots (camera.vorhang);
+		camera.vorhang.AddComponent<vorhangLoad> ().dots = Dots ("curtainDot", camera.vorhang);
 
 		camera.WinMenu = Hidden (Obj ("WinMenu", cam, 0, 0, 500));
 		camera.awardObj = Art ("award", camera.WinMenu, 0, 300);
@@ -163,6 +163,7 @@ public static class Scenes
 		Button<gamecenter> ("gamecenter", menu, -1800, -200);
 
 		var config = Obj ("mainMenuConfig", menu, 0, 0, 0, "levelMenuConfig").AddComponent<mainMenuConfig> ();
+		camera.mainMenuConfig = config;
 		config.musicButtons = new [] { Art ("musicOn", menu, -1800, 1000), Art ("musicOff", menu, -1500, 1000) };
 		config.allPartyrs = Enumerable.Range (0, 31).Select (i => {
 			var guest = Guest ("guest" + i, config.gameObject, i % 8 * 300 - 1050, -100 - i / 8 * 300, i);
@@ -174,11 +175,11 @@ public static class Scenes
 
 		var map = Obj ("levelMap", root, 0, 12000);
 		camera.levelMenuObj = map;
-		Box (Obj ("mapBackground", map, 16000, 0, 1000, "mainMenu"), 40000, 4000);
+		Box (Obj ("mapBackground", map, 16000, -1000, 1000, "mainMenu"), 40000, 4000);
 		map.AddComponent<levelMenu> ();
 		var navigation = map.AddComponent<menuNavigation> ();
-		navigation.dots = Dots (map);
-		navigation.shadows = Dots (map);
+		navigation.dots = Dots ("pageDot", map);
+		navigation.shadows = Dots ("pageShadow", map);
 		navigation.activeDot = Color.white;
 		navigation.inactiveDot = new Color (1, 1, 1, .4f);
 		navigation.activeShadow = Color.black;

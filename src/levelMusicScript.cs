@@ -47,17 +47,14 @@ public class levelMusicScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fades to 0 over time after delay, then stops playback unless the music was enabled again
-	/// meanwhile.
+	/// Fades to 0 over time after delay, then stops playback.
 	/// </summary>
 	public IEnumerator disableMusic (float time, float delay)
 	{
 		showButtons (false);
 		HOTween.To (audio, time, new TweenParms ().Prop ("volume", 0f).Delay (delay)).Play ();
 		yield return new WaitForSeconds (time + delay);
-		if (audio.volume == 0) {
-			audio.Stop ();
-		}
+		audio.Stop ();
 	}
 
 	// The first button shows while music plays, the second while it does not.

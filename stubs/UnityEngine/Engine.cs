@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, which the host (the example, or a test) runs a frame at a time
 // with Step: time, trigger events, OnMouseDown, Start and Update, coroutines and invokes, LateUpdate
-// (where the tweens run), then the destroys. Messages are found by name, private or public.
+// (where the tweens run), the destroys, then the scenes loaded in that frame. Messages are found by name, private or public.
 // Exceptions that the scripts throw are printed and kept, as Unity's console would, and the frame goes on.
 using System;
 using System.Collections;
@@ -50,6 +50,7 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Input.SetTouches ();
 			Application.openedURLs.Clear ();
+			Application.loading.Clear ();
 		}
 
 		public static void Step ()
@@ -85,6 +86,15 @@ namespace UnityEngine
 			var destroys = destroyQueue.ToList ();
 			destroyQueue.Clear ();
 			destroys.ForEach (Kill);
+			var loads = Application.loading.ToList ();
+			Application.loading.Clear ();
+			foreach (var build in loads) {
+				try {
+					build ();
+				} catch (Exception e) {
+					Log (e);
+				}
+			}
 		}
 
 		static List<Behaviour> Behaviours () => objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<Behaviour> ()).ToList ();

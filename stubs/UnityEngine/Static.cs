@@ -95,11 +95,14 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> levels = new Dictionary<string, Action> ();
 		public static readonly List<string> openedURLs = new List<string> ();
 
+		internal static readonly List<Action> loading = new List<Action> ();
+
+		/// <summary>As in Unity, the scene is built at the end of the frame, after the destroys.</summary>
 		public static void LoadLevelAdditive (string name)
 		{
 			if (!levels.TryGetValue (name, out var build))
 				throw new ArgumentException ("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
-			build ();
+			loading.Add (build);
 		}
 
 		/// <summary>There is no system here to hand it to: prints the address and keeps it.</summary>
