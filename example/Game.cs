@@ -27,6 +27,9 @@ public static class Game
 	/// <summary>The active object with that name, else null.</summary>
 	public static GameObject Find (string name) => GameObject.Find (name);
 
+	/// <summary>The active object with that name, else any with that name, else null.</summary>
+	public static GameObject Any (string name) => Find (name) ?? Engine.All.FirstOrDefault (o => o.name == name);
+
 	static Vector2 ScreenPoint (GameObject obj) => Camera.main.WorldToScreenPoint (obj.transform.position);
 
 	static void Touch (Vector2 position, TouchPhase phase)
@@ -82,7 +85,7 @@ public static class Game
 	/// <summary>Whether the object is active, its position, and the public fields of its components.</summary>
 	public static string Show (string name)
 	{
-		var obj = Find (name) ?? Engine.All.FirstOrDefault (o => o.name == name);
+		var obj = Any (name);
 		if (obj == null)
 			return null;
 		var lines = new [] { name + " active=" + obj.activeInHierarchy + " position=" + obj.transform.position }.ToList ();
