@@ -269,10 +269,11 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Ann likes Cid and Bob dislikes Cid: from Ann Bob Cid, swapping Ann and Bob wins in one move
-	/// (gold); Cid-Ann-Bob-swaps take two (silver) or three (bronze); four moves without a win lose.
-	/// Dan and Eve stand beside them and want nothing. Levels 1 and 2 are tutorials, 3 and the time levels have intro text; the space level is won by
-	/// dropping Ann on the planet beside Cid.
+	/// Ann likes Cid and Bob dislikes Cid: from Ann Bob Cid (Dan and Eve beside them want nothing),
+	/// swapping Ann and Bob wins in one move (gold); longer ways take two (silver) or three (bronze);
+	/// four moves without a win lose. Levels 1 and 2 are tutorials (a tutorial win goes straight on
+	/// to the next number, and 4 is a story slot, so 3 ends with the win menu); 1 to 3 and the time
+	/// levels have intro text. The space level is won by dropping Ann on the planet beside Cid.
 	/// </summary>
 	static void Level (int n)
 	{

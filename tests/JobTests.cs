@@ -158,6 +158,7 @@ public class JobTests : Play
 		Game.Wait (8);
 		Assert.True (Obj ("WinMenu").activeSelf);
 		Assert.Equal (medal, Get<SpriteRenderer> ("award").sprite.name);
+		Assert.Same (Obj ("WinMenu").transform, Obj ("confetti(Clone)").transform.parent);
 		Assert.Null (Obj ("level5"));
 		Assert.Equal (award, PlayerPrefs.GetInt ("levelAward5"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("level6"));

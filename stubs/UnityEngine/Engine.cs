@@ -121,7 +121,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Log (Exception e)
+		internal static void Log (Exception e)
 		{
 			exceptions.Add (e);
 			Console.WriteLine (e.GetType ().Name + ": " + e.Message + " " + e.StackTrace?.Split ('\n') [0].Trim ());
