@@ -24,11 +24,8 @@ public static class Game
 			Engine.Step ();
 	}
 
-	/// <summary>The active object with that name, else null.</summary>
-	public static GameObject Find (string name) => GameObject.Find (name);
-
 	/// <summary>The active object with that name, else any with that name, else null.</summary>
-	public static GameObject Any (string name) => Find (name) ?? Engine.All.FirstOrDefault (o => o.name == name);
+	public static GameObject Any (string name) => GameObject.Find (name) ?? Engine.All.FirstOrDefault (o => o.name == name);
 
 	static Vector2 ScreenPoint (GameObject obj) => Camera.main.WorldToScreenPoint (obj.transform.position);
 
@@ -40,11 +37,12 @@ public static class Game
 
 	public static bool Tap (string name)
 	{
-		var obj = Find (name);
+		var obj = GameObject.Find (name);
 		if (obj == null)
 			return false;
-		Touch (ScreenPoint (obj), TouchPhase.Began);
-		Touch (ScreenPoint (obj), TouchPhase.Ended);
+		Vector2 point = ScreenPoint (obj);
+		Touch (point, TouchPhase.Began);
+		Touch (point, TouchPhase.Ended);
 		Input.SetTouches ();
 		return true;
 	}
@@ -52,7 +50,7 @@ public static class Game
 	/// <summary>Touches name, moves the touch over 30 frames to target's screen point, holds, and lets go there.</summary>
 	public static bool Drag (string name, string target)
 	{
-		GameObject obj = Find (name), to = Find (target);
+		GameObject obj = GameObject.Find (name), to = GameObject.Find (target);
 		if (obj == null || to == null)
 			return false;
 		Vector2 from = ScreenPoint (obj), end = ScreenPoint (to);
@@ -69,7 +67,7 @@ public static class Game
 	/// <summary>Calls a public method of a script on the object, as a button or animation event would.</summary>
 	public static bool Call (string name, string method, params string[] args)
 	{
-		var obj = Find (name);
+		var obj = GameObject.Find (name);
 		foreach (var script in obj == null ? new MonoBehaviour[0] : obj.GetComponents<MonoBehaviour> ()) {
 			var found = script.GetType ().GetMethods ().FirstOrDefault (m => m.Name == method && m.GetParameters ().Length == args.Length);
 			if (found == null)

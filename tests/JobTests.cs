@@ -14,21 +14,20 @@ public class JobTests : Play
 		Game.Wait (.06f);
 		Assert.Single (Enumerable.Range (0, 4), i => Obj ("splashGuest" + i).activeSelf);
 		Assert.Contains ("FetchOBB", output.ToString ());
-		Assert.Null (Game.Find ("MainCamera"));
+		Assert.Null (GameObject.Find ("MainCamera"));
 		Game.Wait (.2f);
-		Assert.NotNull (Game.Find ("MainCamera"));
+		Assert.NotNull (GameObject.Find ("MainCamera"));
 		Game.Wait (1);
 		Assert.Equal (-100, Obj ("splashDot0").transform.localPosition.x, 1);
 		Game.Wait (5);
-		Assert.Null (Game.Find ("splash"));
-		Assert.NotNull (Game.Find ("vignette"));
+		Assert.Null (GameObject.Find ("splash"));
+		Assert.NotNull (GameObject.Find ("vignette"));
 	}
 
 	[Fact]
 	public void MainMenu_GlidesIn_AndLoadsTheSavedProgress ()
 	{
-		foreach (var pref in new [] { "playedTheTutorial=1", "lastLevel=7", "level7=1", "levelAward7=2", "level5=1", "levelAward5=3", "Partyr3=1" })
-			PlayerPrefs.SetInt (pref.Split ('=') [0], int.Parse (pref.Split ('=') [1]));
+		Seed ("playedTheTutorial=1", "lastLevel=7", "level7=1", "levelAward7=2", "level5=1", "levelAward5=3", "Partyr3=1");
 		Game.Start ();
 		Game.Wait (1);
 		Assert.True (CameraMovement.busy);
@@ -246,7 +245,7 @@ public class JobTests : Play
 		Assert.True (Obj ("TutorialMenu").activeSelf);
 		Game.Wait (4);
 		Assert.Null (Obj ("level1"));
-		Assert.NotNull (Game.Find ("level2"));
+		Assert.NotNull (GameObject.Find ("level2"));
 		Assert.False (Obj ("TutorialMenu").activeSelf);
 	}
 
@@ -289,7 +288,7 @@ public class JobTests : Play
 		Game.Wait (8);
 		Game.Tap ("nextLevel");
 		Game.Wait (5);
-		Assert.NotNull (Game.Find ("level6"));
+		Assert.NotNull (GameObject.Find ("level6"));
 		Assert.False (Obj ("WinMenu").activeSelf);
 		Swap ("Ann", "Bob");
 		Game.Wait (8);

@@ -34,10 +34,15 @@ public abstract class Play : IDisposable
 	/// <summary>Seeds the saved progress ("key=value"), launches and waits for the menu.</summary>
 	protected static void Launch (params string[] prefs)
 	{
-		foreach (var pref in prefs.Select (p => p.Split ('=')))
-			PlayerPrefs.SetInt (pref [0], int.Parse (pref [1]));
+		Seed (prefs);
 		Game.Start ();
 		Game.Wait (3);
+	}
+
+	protected static void Seed (params string[] prefs)
+	{
+		foreach (var pref in prefs.Select (p => p.Split ('=')))
+			PlayerPrefs.SetInt (pref [0], int.Parse (pref [1]));
 	}
 
 	/// <summary>From the level map, taps the level's button and waits until its guests have fallen in.</summary>

@@ -95,7 +95,7 @@ public class RuleTests : Play
 			Progress.CurrentLevelNr = current;
 			Progress.LoadNextLevel ();
 			Game.Wait (3.1f);
-			Assert.NotNull (Game.Find (scene));
+			Assert.NotNull (GameObject.Find (scene));
 		}
 		Assert.Equal (1, PlayerPrefs.GetInt ("playedTheTutorial"));
 		Assert.Null (Obj ("firstTimeText"));

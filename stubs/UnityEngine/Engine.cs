@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop, which the host (the example, or a test) runs a frame at a time
 // with Step: time, trigger events, OnMouseDown, Start and Update, coroutines and invokes, LateUpdate
-// (where the tweens run), the destroys, then the scenes loaded in that frame. Messages are found by name, private or public.
-// Exceptions that the scripts throw are printed and kept, as Unity's console would, and the frame goes on.
+// (where the tweens run), the destroys, then the scenes loaded in that frame. Messages are found by
+// name, private or public. Exceptions that the scripts throw are printed and kept, as Unity's console would, and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,10 +34,7 @@ namespace UnityEngine
 		/// <summary>Drops every object and starts time, input and messages afresh.</summary>
 		public static void Reset ()
 		{
-			foreach (var obj in objects) {
-				obj.destroyed = true;
-				obj.components.ForEach (c => c.destroyed = true);
-			}
+			objects.ForEach (MarkDestroyed);
 			objects.Clear ();
 			colliders.Clear ();
 			destroyQueue.Clear ();
@@ -86,6 +83,8 @@ namespace UnityEngine
 			var destroys = destroyQueue.ToList ();
 			destroyQueue.Clear ();
 			destroys.ForEach (Kill);
+			colliders.RemoveAll (c => c.destroyed);
+			invokes.RemoveAll (i => i.owner.destroyed);
 			var loads = Application.loading.ToList ();
 			Application.loading.Clear ();
 			foreach (var build in loads) {
@@ -189,10 +188,7 @@ namespace UnityEngine
 				Collect (root, reached, true);
 				reached.SelectMany (o => o.components.OfType<Behaviour> ()).ToList ().ForEach (Sleep);
 				root.transform.parent?.children.Remove (root.transform);
-				foreach (var o in reached) {
-					o.destroyed = true;
-					o.components.ForEach (c => c.destroyed = true);
-				}
+				reached.ForEach (MarkDestroyed);
 				objects.RemoveAll (o => o.destroyed);
 			} else if (obj is Component c) {
 				if (c is Behaviour b)
@@ -200,8 +196,12 @@ namespace UnityEngine
 				c.destroyed = true;
 				c.gameObject.components.Remove (c);
 			}
-			colliders.RemoveAll (c => c.destroyed);
-			invokes.RemoveAll (i => i.owner.destroyed);
+		}
+
+		static void MarkDestroyed (GameObject obj)
+		{
+			obj.destroyed = true;
+			obj.components.ForEach (c => c.destroyed = true);
 		}
 
 		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine)

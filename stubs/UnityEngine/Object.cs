@@ -1,10 +1,8 @@
 // Stand-in for Unity's object model (Object, GameObject, Component, Behaviour, MonoBehaviour, Transform):
 // only what the scripts call, behaving as Unity does where they rely on it. Not Unity's code.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -49,10 +47,6 @@ namespace UnityEngine
 			transform = new Transform { gameObject = this };
 			components.Add (transform);
 			Engine.objects.Add (this);
-		}
-
-		public GameObject () : this ("New Game Object")
-		{
 		}
 
 		public GameObject gameObject => this;
