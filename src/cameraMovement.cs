@@ -295,6 +295,7 @@ public class cameraMovement : MonoBehaviour {
 		}			
 		
 		yield return new WaitForSeconds(1.5f);
+		resetGUI();
 		disableAllMenus();
 	}
 

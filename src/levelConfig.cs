@@ -310,7 +310,7 @@ public class levelConfig : MonoBehaviour {
                     awardname = "silver";
                     awardNrForSave = 2;
                 }
-                else if(movesCount > 0){
+                else if(movesCount >= bronzeMoves){
                     awardname = "bronze";
                     awardNrForSave = 1;
                 }

@@ -153,7 +153,7 @@ public class levelProgress : MonoBehaviour
 			} else if (nextLevel > 80) {
 				StartCoroutine (cameraMovement.switchToMenu ());
 				k++;
-			} else if (nextLevel < 80 && levelButtons [nextLevel].gameObject != null) {
+			} else if (nextLevel <= 80 && levelButtons [nextLevel].gameObject != null) {
 				StartCoroutine (cameraMovement.switchToNextLevel (nextLevel));
 				k++;
 			}

@@ -35,15 +35,14 @@ public class linkButton : buttonClass
 	}
 	
 	/// <summary>
-	/// If the app link opened, the game is paused and less level time passes. A short elapsed time
-	/// means the twitter app did not open, so the web page opens instead.
+	/// A short real elapsed time means the twitter app did not open, so the web page opens.
 	/// </summary>
 	IEnumerator twitterGo ()
 	{
-		float startTime = Time.timeSinceLevelLoad;
+		float startTime = Time.realtimeSinceStartup;
 		Application.OpenURL ("twitter:///user?screen_name=examplestudio");
 		yield return new WaitForSeconds (0.5f);
-		if (Time.timeSinceLevelLoad - startTime <= 1.0f) {
+		if (Time.realtimeSinceStartup - startTime <= 1.0f) {
 			Application.OpenURL ("http://www.twitter.com/examplestudio");
 		}
 	}

@@ -145,7 +145,7 @@ public class JobTests : Play
 	[Theory]
 	[InlineData ("Ann Bob", 3, "gold", 0, 3)]
 	[InlineData ("Bob Cid,Ann Cid", 2, "silver", 1, 2)]
-	[InlineData ("Ann Cid,Cid Bob,Cid Ann", 1, "bronze", 3, 3)]
+	[InlineData ("Dan Eve,Dan Eve,Dan Eve,Ann Bob", 0, "bronze", 0, 1)]
 	public void WinMovesLevel_AwardsByMovesLeft_SavesTheRaisedAward_AndUnlocksTheNext (string swaps, int movesLeft, string medal, int savedAward, int award)
 	{
 		Launch (savedAward > 0 ? new [] { "level5=1", "levelAward5=" + savedAward } : new [] { "level5=1" });
@@ -290,6 +290,7 @@ public class JobTests : Play
 		Game.Wait (5);
 		Assert.NotNull (GameObject.Find ("level6"));
 		Assert.False (Obj ("WinMenu").activeSelf);
+		Assert.Equal (-667.1691f, Obj ("inlevelStuff").transform.position.x, 2);
 		Swap ("Ann", "Bob");
 		Game.Wait (8);
 		Game.Tap ("backToMenu");

@@ -90,7 +90,7 @@ public class RuleTests : Play
 	{
 		Launch ();
 		var redirects = new [] { (3, "level101"), (5, "level6"), (8, "level102"), (11, "level201"), (23, "level202"),
-			(31, "level301"), (47, "level302"), (62, "level401"), (80, "level399") };
+			(31, "level301"), (47, "level302"), (62, "level401"), (79, "level80"), (80, "level399") };
 		foreach (var (current, scene) in redirects) {
 			Progress.CurrentLevelNr = current;
 			Progress.LoadNextLevel ();

@@ -55,6 +55,7 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime = stepSeconds * Time.timeScale;
 			Time.time += Time.deltaTime;
+			Time.realtimeSinceStartup += stepSeconds;
 			Triggers ();
 			RaycastHit hit;
 			if (Input.GetMouseButtonDown (0) && Camera.main != null && Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit))

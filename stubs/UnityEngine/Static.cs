@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
 
 		/// <summary>Scenes are only ever added here, so this counts from the start.</summary>
 		public static float timeSinceLevelLoad => time;
