@@ -270,8 +270,8 @@ public static class Scenes
 
 	/// <summary>
 	/// Ann likes Cid and Bob dislikes Cid: from Ann Bob Cid (Dan and Eve beside them want nothing),
-	/// swapping Ann and Bob wins in one move (gold); longer ways take two (silver) or three (bronze);
-	/// four moves without a win lose. Levels 1 and 2 are tutorials (a tutorial win goes straight on
+	/// swapping Ann and Bob wins in one move (gold); longer ways take two (silver) or three or four
+	/// (bronze); four moves without a win lose. Levels 1 and 2 are tutorials (a tutorial win goes straight on
 	/// to the next number, and 4 is a story slot, so 3 ends with the win menu); 1 to 3 and the time
 	/// levels have intro text. The space level is won by dropping Ann on the planet beside Cid.
 	/// </summary>
