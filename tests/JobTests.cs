@@ -145,7 +145,7 @@ public class JobTests : Play
 	[Theory]
 	[InlineData ("Ann Bob", 3, "gold", 0, 3)]
 	[InlineData ("Bob Cid,Ann Cid", 2, "silver", 1, 2)]
-	[InlineData ("Dan Eve,Dan Eve,Dan Eve,Ann Bob", 0, "bronze", 0, 1)]
+	[InlineData ("Dan Eve,Dan Eve,Dan Eve,Ann Bob", 0, "bronze", 3, 3)]
 	public void WinMovesLevel_AwardsByMovesLeft_SavesTheRaisedAward_AndUnlocksTheNext (string swaps, int movesLeft, string medal, int savedAward, int award)
 	{
 		Launch (savedAward > 0 ? new [] { "level5=1", "levelAward5=" + savedAward } : new [] { "level5=1" });
