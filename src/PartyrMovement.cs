@@ -151,7 +151,7 @@ public class PartyrMovement : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every refusal branch (no movement script, other busy, other jumbo) slides this character
+    /// Every refusal branch (no movement script, other busy, other jumbo, no move left) slides this character
     /// back to where it started.
     /// </summary>
     void SwapPartyrs(){
@@ -171,6 +171,9 @@ public class PartyrMovement : MonoBehaviour {
                             if(levelConfig.timeLevel == false){
                                 levelConfig.minusMove();
                             }   
+                        }
+                        else{
+                            StartCoroutine(moveTo(this.gameObject, position));
                         }
                     }
                     else{

@@ -283,8 +283,10 @@ public class cameraMovement : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 	
 		
-		// Mirror of switchToLevel: start 6000 right, then slide 6000 left into place.
+		// Mirror of switchToLevel: the level and the GUI start 6000 right, then slide 6000 left into place.
 		currentLevelObj.transform.localPosition += new Vector3(6000, 0 ,0);
+		resetGUI();
+		inlevelStuff.transform.localPosition += new Vector3(6000, 0 ,0);
 		
 		moveStuffLeft(currentLevelObj);
 		moveStuffLeft(inlevelStuff);

@@ -11,6 +11,12 @@ public class menuNavigation : MonoBehaviour
 	public Color activeShadow;
 	public Color inactiveDot;
 	public Color inactiveShadow;
+	Vector3[] restScales;
+
+	void Start ()
+	{
+		restScales = System.Array.ConvertAll (dots, dot => dot.transform.localScale);
+	}
 
 	/// <summary>
 	/// Setting the dot that is already active does nothing, so the bump does not restart.
@@ -28,18 +34,17 @@ public class menuNavigation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The scale grows by 1 on each axis, then returns to the absolute scale saved before the
-	/// tween.
+	/// The scale grows by 1 on each axis, then returns to the dot's scale saved at Start.
 	/// </summary>
 	IEnumerator DotBump ()
 	{
-		Vector3 orgScale = dots [curDot].transform.localScale;
-		// Relative tween, so a second bump starting mid-animation saves an enlarged scale as the
-		// original.
+		int dot = curDot;
+		Vector3 orgScale = restScales [dot];
+		// Relative tween; a second bump starting mid-animation still ends at the saved scale.
 		var scaleUp = new TweenParms ().Prop ("localScale", new Vector3 (1, 1, 1), true).Ease (EaseType.EaseOutBack);
-		HOTween.To (dots [curDot].transform, 0.2f, scaleUp).Play ();
+		HOTween.To (dots [dot].transform, 0.2f, scaleUp).Play ();
 		yield return new WaitForSeconds (0.2f);
 		var scaleDown = new TweenParms ().Prop ("localScale", orgScale, false).Ease (EaseType.EaseOutBack);
-		HOTween.To (dots [curDot].transform, 0.3f, scaleDown).Play ();
+		HOTween.To (dots [dot].transform, 0.3f, scaleDown).Play ();
 	}
 }

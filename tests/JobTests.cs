@@ -114,6 +114,13 @@ public class JobTests : Play
 		Assert.True (Obj ("pageDot2").transform.localScale.x > 1.5f);
 		Game.Wait (.4f);
 		Assert.Equal (1, Obj ("pageDot2").transform.localScale.x, 2);
+		Game.Call ("levelMap", "changeDot", "1");
+		Game.Wait (.1f);
+		Game.Call ("levelMap", "changeDot", "2");
+		Game.Wait (.1f);
+		Game.Call ("levelMap", "changeDot", "1");
+		Game.Wait (.6f);
+		Assert.All (new [] { 1, 2 }, i => Assert.Equal (1, Obj ("pageDot" + i).transform.localScale.x, 2));
 
 		Game.Call ("MainCamera", "switchToPlusMenu");
 		Assert.True (CameraMovement.inPlusMenu && Obj ("PlusMenu").activeSelf);
@@ -173,8 +180,11 @@ public class JobTests : Play
 		for (int i = 0; i < 3; i++)
 			Swap ("Ann", "Cid");
 		Assert.Equal ("meter", Get<SpriteRenderer> ("meter").sprite.name);
-		Swap ("Ann", "Cid");
+		Assert.True (Game.Drag ("Ann", "Cid") && Game.Drag ("Dan", "Eve"));
+		Game.Wait (.6f);
 		Assert.Equal ("red", Get<SpriteRenderer> ("meter").sprite.name);
+		Assert.Equal (new Vector3 (600, 0, 0), Obj ("Dan").transform.position);
+		Assert.False (Get<PartyrMovement> ("Dan").isbusy);
 		Game.Wait (3);
 		Assert.True (Obj ("LoseMenu").activeSelf);
 		Game.Wait (1.5f);
@@ -287,10 +297,11 @@ public class JobTests : Play
 		Swap ("Ann", "Bob");
 		Game.Wait (8);
 		Game.Tap ("nextLevel");
-		Game.Wait (5);
+		Game.Wait (2.6f);
+		Assert.Equal (-667.1691f, Obj ("inlevelStuff").transform.position.x, 2);
+		Game.Wait (2.4f);
 		Assert.NotNull (GameObject.Find ("level6"));
 		Assert.False (Obj ("WinMenu").activeSelf);
-		Assert.Equal (-667.1691f, Obj ("inlevelStuff").transform.position.x, 2);
 		Swap ("Ann", "Bob");
 		Game.Wait (8);
 		Game.Tap ("backToMenu");
