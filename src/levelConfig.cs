@@ -254,10 +254,10 @@ public class levelConfig : MonoBehaviour {
 
     public IEnumerator checkHappy() {
         happyPartyrs = 0;
-        foreach (GameObject Partyr in Partyrs) {
-            if (Partyr != null) {
-                Partyr.GetComponent<global::Partyr>().checkHappy();
-                if (Partyr.GetComponent<global::Partyr>().happy == true) {
+        foreach (GameObject partyr in Partyrs) {
+            if (partyr != null) {
+                partyr.GetComponent<Partyr>().checkHappy();
+                if (partyr.GetComponent<Partyr>().happy == true) {
                     happyPartyrs += 1;
                 }
             }
@@ -342,8 +342,8 @@ public class levelConfig : MonoBehaviour {
     }
 
     public void setWinAnimation() {
-        foreach (GameObject Partyr in Partyrs) {
-            Partyr.transform.GetComponentInChildren<Animator>().SetBool("win", true);
+        foreach (GameObject partyr in Partyrs) {
+            partyr.transform.GetComponentInChildren<Animator>().SetBool("win", true);
         }
         cameraMovement.startConfetti();
     }
