@@ -162,14 +162,12 @@ public class levelProgress : MonoBehaviour
 	
 	public void LoadSameLevel ()
 	{
-		int nextLevel = CurrentLevelNr;
-		StartCoroutine (cameraMovement.switchToSameLevelFromLose (nextLevel));
+		StartCoroutine (cameraMovement.switchToSameLevelFromLose (CurrentLevelNr));
 	}
 	
 	public void LoadSameLevelFromPause ()
 	{
-		int nextLevel = CurrentLevelNr;
-		StartCoroutine (cameraMovement.switchToLevel (nextLevel));
+		StartCoroutine (cameraMovement.switchToLevel (CurrentLevelNr));
 	}
 
 	public void saveUnlockedPartyrs (int partyrNr)
