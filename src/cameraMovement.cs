@@ -212,7 +212,7 @@ public class cameraMovement : MonoBehaviour {
 		TweenParms tweenParms = new TweenParms()
 			.Prop("position",newPos)
 			.Ease(EaseType.EaseOutSine);
-		Tweener trickTween = HOTween.To(base.gameObject.transform, .75f, tweenParms);
+		Tweener trickTween = HOTween.To(gameObject.transform, .75f, tweenParms);
 		
 		trickTween.Play();	
 		
